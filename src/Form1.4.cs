@@ -14,6 +14,8 @@ namespace Report1
     {
         public enum ViewMode
         {
+            non = 0,
+            vmGrid = 1,
             vmPie = 2,
             vmAverage = 3,
             vmLine = 4,

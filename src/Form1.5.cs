@@ -101,7 +101,7 @@ namespace Report1
 			return;
 		}
 		// DB duplication checking
-		private bool IsDuplicateUserID(string sNewUid)
+		internal bool IsDuplicateUserID(string sNewUid)
 		{
 			dataQuery dtClass = new dataQuery();
 			string SQL = "select count(UserID) from dtUserInfo where UserID = '" + sNewUid + "'";

@@ -67,7 +67,6 @@ namespace Report1
         /// non means no view has been chosen yet. The form starts in it until Form1_Load selects
         /// the grid.
         /// </summary>
-        public enum ViewMode { vmGrid, vmPie, vmAvg, vmLine, vmHour, vmTest, vmFre, vmSummary,non}
         public ViewMode currentViewMode = ViewMode.non;
         public string m_CurrentUserID = "";
         public System.Data.DataSet dsUserInfo;
