@@ -93,7 +93,7 @@ namespace Report1
             this.numHypo.Location = new System.Drawing.Point(120, 39);
             this.numHypo.Size = new System.Drawing.Size(80, 21);
             this.numHypo.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
-            this.numHypo.DecimalPlaces = 1;
+            this.numHypo.DecimalPlaces = 0;
             this.numHypo.TabIndex = 3;
             // 
             // label3
@@ -110,7 +110,7 @@ namespace Report1
             this.numPreMin.Location = new System.Drawing.Point(120, 66);
             this.numPreMin.Size = new System.Drawing.Size(80, 21);
             this.numPreMin.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
-            this.numPreMin.DecimalPlaces = 1;
+            this.numPreMin.DecimalPlaces = 0;
             this.numPreMin.TabIndex = 5;
             // 
             // numPreMax
@@ -119,7 +119,7 @@ namespace Report1
             this.numPreMax.Location = new System.Drawing.Point(210, 66);
             this.numPreMax.Size = new System.Drawing.Size(80, 21);
             this.numPreMax.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
-            this.numPreMax.DecimalPlaces = 1;
+            this.numPreMax.DecimalPlaces = 0;
             this.numPreMax.TabIndex = 6;
             // 
             // label4
@@ -136,7 +136,7 @@ namespace Report1
             this.numPostMin.Location = new System.Drawing.Point(120, 93);
             this.numPostMin.Size = new System.Drawing.Size(80, 21);
             this.numPostMin.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
-            this.numPostMin.DecimalPlaces = 1;
+            this.numPostMin.DecimalPlaces = 0;
             this.numPostMin.TabIndex = 8;
             // 
             // numPostMax
@@ -145,7 +145,7 @@ namespace Report1
             this.numPostMax.Location = new System.Drawing.Point(210, 93);
             this.numPostMax.Size = new System.Drawing.Size(80, 21);
             this.numPostMax.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
-            this.numPostMax.DecimalPlaces = 1;
+            this.numPostMax.DecimalPlaces = 0;
             this.numPostMax.TabIndex = 9;
             // 
             // labelClock0

@@ -27,14 +27,17 @@ namespace Report1
             numTargets = new NumericUpDown[] { numHypo, numPreMin, numPreMax, numPostMin, numPostMax };
             numClocks = new NumericUpDown[] { numClockPrebr, numClockPostbr, numClockPrelu, numClockPostlu, numClockPredi, numClockPostdi, numClockBedti };
 
+            bool bMmol = mainForm.Unit.ToUpper() == "MMOL/L";
+            foreach (NumericUpDown num in numTargets)
+                num.DecimalPlaces = bMmol ? 1 : 0;
+            cbUnit.Items.AddRange(new object[] { sUnitMg, sUnitMmol });
+            cbUnit.SelectedIndex = bMmol ? 1 : 0;
             SetValues(numTargets, Targets());
             SetValues(numClocks, Clocks());
-            dtpFrom.Value = mainForm.dtFrom.Date;
-            dtpTo.Value = mainForm.dtTo.Date;
+            dtpFrom.Value = mainForm.DtFrom_Get().Date;
+            dtpTo.Value = mainForm.DtTo_Get().Date;
             dtpStart.Value = mainForm.dtStart;
             numDays.Value = mainForm.NumOfDays;
-            cbUnit.Items.AddRange(new object[] { sUnitMg, sUnitMmol });
-            cbUnit.SelectedIndex = mainForm.Unit.ToUpper() == "MMOL/L" ? 1 : 0;
         }
 
         private decimal[] Targets()
@@ -80,7 +83,7 @@ namespace Report1
         {
             bool bClockChanged = !SameValues(numClocks, Clocks());
             bool bChanged = bClockChanged || cbUnit.Text != mainForm.Unit || !SameValues(numTargets, Targets())
-                || dtpFrom.Value.Date != mainForm.dtFrom.Date || dtpTo.Value.Date != mainForm.dtTo.Date
+                || dtpFrom.Value.Date != mainForm.DtFrom_Get().Date || dtpTo.Value.Date != mainForm.DtTo_Get().Date
                 || dtpStart.Value.Date != mainForm.dtStart || numDays.Value != mainForm.NumOfDays;
 
             if (bChanged)
