@@ -33,6 +33,7 @@ namespace Report1.Tests
         public MainWindow()
         {
             File.Delete(Path.Combine(Folder, "report1.mdb"));
+            Environment.SetEnvironmentVariable("METERUSB_MEMORY", null);
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             timer.Interval = 50;
             timer.Tick += delegate { AnswerDialog(); };

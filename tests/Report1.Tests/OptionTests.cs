@@ -32,6 +32,18 @@ namespace Report1.Tests
                 DataGridView grid = w.Get<DataGridView>("dg1");
                 Assert.True(grid.Columns["cMmolValue"].Visible);
                 Assert.False(grid.Columns["cValue"].Visible);
+                Assert.Equal(1, grid.Rows.Count);
+
+                // A date interval that starts the day after the reading leaves it out.
+                w.Answer<FormOption>(option =>
+                {
+                    ((DateTimePicker)MainWindow.Control(option, "dtpFrom")).Value = new DateTime(2026, 3, 3);
+                    MainWindow.Click(option, "btnOK");
+                });
+                w.Get<Button>("btnOption").PerformClick();
+                w.WaitIdle();
+                Assert.Equal(0, grid.Rows.Count);
+                Assert.StartsWith(new DateTime(2026, 3, 3).ToShortDateString(), w.Get<Label>("lbDateInterval").Text);
             }
         }
     }
