@@ -728,10 +728,10 @@ namespace Report1
             {
                 // The query reaches one day past the window, but rows whose dates are not keys are
                 // dropped below.
-                strSQL = "select uRealDateTime, (avg("+strFieldValue+"))as AvgValue from dtRawData where " +
+                strSQL = "select uRealDate, (avg("+strFieldValue+"))as AvgValue from dtRawData where " +
                     "uUserid ='" + SqlText(m_CurrentUserID) + "' and (uRealDateTime >=#" + dtStart.ToString(sDateTimeFormatString) + 
                     "# and uRealDateTime <#" + dtStart.AddDays(NumOfDays+1).ToString(sDateTimeFormatString) + 
-                    "#) and cIsUsed =true and cTrack ='" + t[i] + "' group by uRealDateTime";
+                    "#) and cIsUsed =true and cTrack ='" + t[i] + "' group by uRealDate";
                 System.Data.DataSet ds = dq3.getDataSet("s1", strSQL);
                 if (ds.Tables.Count > 0)
                 {
@@ -740,10 +740,10 @@ namespace Report1
                         for (int kk = 0; kk < ds.Tables[0].Rows.Count; kk++)
                         {
                             DateTime dt;
-                            DateTime.TryParse(ds.Tables[0].Rows[kk]["uRealDateTime"].ToString(), out dt);
+                            DateTime.TryParse(ds.Tables[0].Rows[kk]["uRealDate"].ToString(), out dt);
                             dt = dt.Date;
-                            // The grouping is by full timestamp. When several rows fall on the
-                            // same day, the later row in the result overwrites the earlier one.
+                            // The grouping is by the reading's day, so each row is that day's
+                            // average for the period.
                             if (ht[i].Contains(dt))
                             {
                                 Double dd = 0.0;

@@ -66,6 +66,7 @@ namespace Report1
             // The designer's left margin of 293 px puts the meter logo at the right end of the
             // toolbar in the 788 px wide window; it grows and shrinks with the window.
             DeviceLogo.Margin = new Padding(Math.Max(0, 293 + ClientSize.Width - 788), 1, 0, 2);
+            toolStrip1.PerformLayout();
         }
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
@@ -370,17 +371,16 @@ namespace Report1
         }
 
         /// <summary>
-        /// Turns the view, print and meter buttons and their menu items off while a worker runs,
+        /// Turns the view and print buttons and their menu items off while a worker runs,
         /// and on again after it.
         /// </summary>
         private void EnDnAllReportBtn(bool bEnable)
         {
             OnUiThread(this, delegate
             {
-                foreach (ToolStripItem item in new ToolStripItem[] { btnConnect, btnDownLoad, btnClear, btnViewGrid, btnViewPie,
-                    btnViewAvg, btnViewDayLine, btnViewHourly, btnViewTestFreq, btnViewDistribution, btnViewSummary, btnPrint,
-                    menuConnect, menuLoad, menuClear, menuViewGrid, menuViewPie, menuViewAvg, menuLine, menuHourly,
-                    menuTestFreq, menuDistribution, menuAvgSummary, menuPrintPrev })
+                foreach (ToolStripItem item in new ToolStripItem[] { btnViewGrid, btnViewPie, btnViewAvg, btnViewDayLine,
+                    btnViewHourly, btnViewTestFreq, btnViewDistribution, btnViewSummary, btnPrint, menuViewGrid, menuViewPie,
+                    menuViewAvg, menuLine, menuHourly, menuTestFreq, menuDistribution, menuAvgSummary, menuPrintPrev })
                 {
                     item.Enabled = bEnable;
                 }

@@ -56,7 +56,7 @@ namespace Report1
                 CancelButton = button2;
             }
 
-            AcceptButton = (defaultButton == 2 && button2.Visible) ? button2 : button1;
+            AcceptButton = (defaultButton == 2 && buttons != Form1.MessageBtn.MsgBtn_Ok) ? button2 : button1;
             ActiveControl = (Control)AcceptButton;
         }
 

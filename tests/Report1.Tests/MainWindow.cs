@@ -63,8 +63,8 @@ namespace Report1.Tests
         }
 
         /// <summary>
-        /// The next dialog of type T is given to answer. Messages that no answer waits for get
-        /// their default button; other dialogs are closed.
+        /// The next dialog of type T is given to answer. Messages that no answer waits for are
+        /// answered with Enter; other dialogs are closed.
         /// </summary>
         public void Answer<T>(Action<T> answer) where T : Form
         {
@@ -98,7 +98,7 @@ namespace Report1.Tests
             if (answers.Count > 0 && answers.Peek().Key == top.GetType())
                 answer = answers.Dequeue().Value;
             else if (top is FormMsg)
-                answer = f => ((IButtonControl)f.AcceptButton).PerformClick();
+                answer = f => typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { Keys.Enter });
             // Answered from the message loop, not inside the timer's tick, so that the timer goes
             // on ticking for the dialogs that the answer itself opens.
             top.BeginInvoke(answer, top);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -20,10 +21,15 @@ namespace Report1.Tests
                 w.Click("btnConnect");
                 Assert.Equal("[ES603] Connected", logo.ToolTipText);
                 Assert.True(w.Get<ToolStripButton>("btnClear").Enabled);
+                // The logo keeps to the right end of the toolbar as the window grows.
+                w.Form.Width += 100;
+                Assert.Equal(new Rectangle(w.Form.ClientSize.Width - 39, 1, 37, 37), logo.Bounds);
 
                 MainWindow.Meter("meter 2 0 GM100");
                 w.Click("btnConnect");
                 Assert.Equal("[GM100] Connected", logo.ToolTipText);
+                Assert.False(w.Get<ToolStripButton>("btnClear").Enabled);
+                w.Click("btnViewPie");
                 Assert.False(w.Get<ToolStripButton>("btnClear").Enabled);
 
                 MainWindow.Meter(null);
@@ -78,6 +84,10 @@ namespace Report1.Tests
                 string memory = Environment.GetEnvironmentVariable("METERUSB_MEMORY");
 
                 w.Answer<FormMsg>(question => MainWindow.Click(question, "button2"));
+                w.Click("btnClear");
+                Assert.Contains("2026-03-04 21:41 300 2", File.ReadAllText(memory));
+
+                // Enter answers the question with its default button, Cancel.
                 w.Click("btnClear");
                 Assert.Contains("2026-03-04 21:41 300 2", File.ReadAllText(memory));
 

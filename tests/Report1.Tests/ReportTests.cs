@@ -14,13 +14,16 @@ namespace Report1.Tests
     {
         private static readonly DateTime Day0 = DateTime.Today;
 
-        private static MainWindow WithReadings()
+        /// <summary>
+        /// older: readings before the first day's 07:30, newest first.
+        /// </summary>
+        private static MainWindow WithReadings(params string[] older)
         {
             MainWindow w = new MainWindow();
             w.AddUser("Ann");
-            MainWindow.Meter("meter 1 2 GL-1",
+            MainWindow.Meter("meter 1 2 GL-1", new[] {
                 Reading(2, 22, 0, 170), Reading(2, 20, 30, 110), Reading(1, 18, 0, 130), Reading(1, 15, 0, 150),
-                Reading(1, 7, 45, 80), Reading(0, 12, 0, 60), Reading(0, 9, 0, 200), Reading(0, 7, 30, 100));
+                Reading(1, 7, 45, 80), Reading(0, 12, 0, 60), Reading(0, 9, 0, 200), Reading(0, 7, 30, 100) }.Concat(older).ToArray());
             w.Download();
             return w;
         }
@@ -134,7 +137,8 @@ namespace Report1.Tests
         [Fact]
         public void SummaryGivesStatisticsAndDailyGrids()
         {
-            using (MainWindow w = WithReadings())
+            // A second reading before breakfast on the first day.
+            using (MainWindow w = WithReadings(Reading(0, 7, 5, 90)))
             {
                 w.Click("btnViewSummary");
                 DataTable sumAvg = Source(w, "DataSetAvg_dtAverage");
@@ -142,17 +146,18 @@ namespace Report1.Tests
                 Assert.Equal(3, Source(w, "dsDailyLine_dtDailyLine").Rows.Count);
 
                 DataTable stats = w.Get<System.Windows.Forms.DataGridView>("dgSummaryAvg").DataSource as DataTable;
-                Assert.Equal(2.0, Value(stats, "TypeStat = 'Readings'", "TypePrebr"));
+                Assert.Equal(3.0, Value(stats, "TypeStat = 'Readings'", "TypePrebr"));
                 Assert.Equal(100.0, Value(stats, "TypeStat = 'Maximum'", "TypePrebr"));
                 Assert.Equal(80.0, Value(stats, "TypeStat = 'Minimum'", "TypePrebr"));
                 Assert.Equal(90.0, Value(stats, "TypeStat = 'Average'", "TypePrebr"));
-                // The sample standard deviation of 100 and 80 is the square root of 200.
-                Assert.Equal(14.1, Value(stats, "TypeStat = 'Standard Dev'", "TypePrebr"));
+                // The sample standard deviation of 100, 90 and 80 is 10.
+                Assert.Equal(10.0, Value(stats, "TypeStat = 'Standard Dev'", "TypePrebr"));
                 Assert.Equal(0.0, Value(stats, "TypeStat = 'Standard Dev'", "TypeBedti"));
 
                 DataTable raw = w.Get<System.Windows.Forms.DataGridView>("dgSummaryRaw").DataSource as DataTable;
                 Assert.Equal(14, raw.Rows.Count);
                 Assert.Equal(80.0, Value(raw, "TypeDate = '" + Day0.AddDays(1).ToShortDateString() + "'", "TypePrebr"));
+                Assert.Equal(95.0, Value(raw, "TypeDate = '" + Day0.ToShortDateString() + "'", "TypePrebr"));
                 Assert.Equal("14Days Average Summary", w.Get<System.Windows.Forms.Label>("label3").Text);
             }
         }
