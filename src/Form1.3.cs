@@ -7,6 +7,7 @@ using System.Drawing.Printing;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using System.Globalization;
 using Microsoft.Win32;
 using Report1.DataClass;
 
@@ -344,6 +345,8 @@ namespace Report1
                 formload.StartCopyData();
                 while (backWorkInsertData.IsBusy)
                 {
+                    // The worker's completion runs on this thread; it must be let in or the wait never ends.
+                    Application.DoEvents();
                     System.Threading.Thread.Sleep(500);
                 }
                 backWorkInsertData.RunWorkerAsync();
@@ -436,7 +439,7 @@ namespace Report1
                     String sunique = m_CurrentUserID + dt.ToString(sDateTimeFormatString) + m_uchDeviceType.ToString() + m_Infos[i].Value.ToString();
 
                     sql = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent,cOther)" +
-                            "values('" + SqlEscape(sunique) + "','" + guid.ToString() + "'," + m_uchDeviceType.ToString() + ",#" + dt.ToString(sDateTimeFormatString2) + "#,#" + dt.ToString(sDateTimeFormatString) + "#,'" + SqlEscape(m_CurrentUserID) + "'," + (nCID + nCID2).ToString() + ", true, '" + dt.ToShortDateString() + "', '" + dt.DayOfWeek.ToString() + "', '" + dt.ToShortTimeString() + "','" + GetTrack(dt.Hour) + "', 'Glucose', " + m_Infos[i].Value.ToString() + "," + mmoValue.ToString("0.00") + ", '" + mealType + "','" + SqlEscape(m_Infos[i].Other) + "')";
+                            "values('" + SqlEscape(sunique) + "','" + guid.ToString() + "'," + m_uchDeviceType.ToString() + ",#" + dt.ToString(sDateTimeFormatString2, CultureInfo.InvariantCulture) + "#,#" + dt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + SqlEscape(m_CurrentUserID) + "'," + (nCID + nCID2).ToString() + ", true, '" + dt.ToShortDateString() + "', '" + dt.DayOfWeek.ToString() + "', '" + dt.ToShortTimeString() + "','" + GetTrack(dt.Hour) + "', 'Glucose', " + m_Infos[i].Value.ToString() + "," + mmoValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + mealType + "','" + SqlEscape(m_Infos[i].Other) + "')";
 
                     sqls.Add(sql);
                 }
@@ -494,10 +497,10 @@ namespace Report1
                     if (bIns)
                     {
 
-                        sql = "update dtUserInfo set DateIntervalFrom = #" + dtFrom.ToString(sDateTimeFormatString) +
-                            "#, DateIntervalTo = #" + dtTo.ToString(sDateTimeFormatString) + "# where UserID = '" + SqlEscape(m_CurrentUserID) + "'";
+                        sql = "update dtUserInfo set DateIntervalFrom = #" + dtFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
+                            "#, DateIntervalTo = #" + dtTo.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# where UserID = '" + SqlEscape(m_CurrentUserID) + "'";
                         dq.updateSQL(sql);
-                        lbDateInterval.Text = dtFrom.ToShortDateString() + "     --------     " + dtTo.ToShortDateString();
+                        OnUiThread(this, delegate { lbDateInterval.Text = dtFrom.ToShortDateString() + "     --------     " + dtTo.ToShortDateString(); });
                     }
 
                     DirtyAllView();
@@ -648,7 +651,8 @@ namespace Report1
                     m_nStatus = COMMSTATUS.INITIAL;
                     timer1.Enabled = true;
 
-                    System.Diagnostics.Debug.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Out));
+                    if (System.Diagnostics.Debug.Listeners["Console"] == null)
+                        System.Diagnostics.Debug.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Out, "Console"));
                     System.Diagnostics.Debug.AutoFlush = true;
                 }
                 else
@@ -926,6 +930,7 @@ namespace Report1
                             formload.StartCopyData();
                             while (backWorkInsertData.IsBusy)
                             {
+                                Application.DoEvents();
                                 System.Threading.Thread.Sleep(500);
                             }
                             backWorkInsertData.RunWorkerAsync();

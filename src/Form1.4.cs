@@ -7,6 +7,7 @@ using System.Threading;
 using System.Data.OleDb;
 using System.Data;
 using System.IO.Ports;
+using System.Globalization;
 
 namespace Report1
 {
@@ -341,7 +342,7 @@ namespace Report1
             {
                 return false;
             }
-            if (m_Infos[m_RecordIndex].Hour < 0 || m_Infos[m_RecordIndex].Hour > 24)
+            if (m_Infos[m_RecordIndex].Hour < 0 || m_Infos[m_RecordIndex].Hour > 23)
             {
                 if (m_Infos[m_RecordIndex].Hour == 24) m_Infos[m_RecordIndex].Hour = 0;
                 return false;
@@ -485,8 +486,8 @@ namespace Report1
         {
             // The upper bound is the day after dtTo and is exclusive, so every reading on dtTo, at
             // any time of day, is included.
-            string strFilter = " uUserid='" + SqlText(m_CurrentUserID) + "' and uRealDateTime >= #" + dtFrom.ToString(sDateTimeFormatString) +
-                "# and uRealDateTime < #" + dtTo.AddDays(1).ToString(sDateTimeFormatString) + "# and cIsUsed = true";
+            string strFilter = " uUserid='" + SqlText(m_CurrentUserID) + "' and uRealDateTime >= #" + dtFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
+                "# and uRealDateTime < #" + dtTo.AddDays(1).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true";
             return strFilter;
         }
 
@@ -496,8 +497,8 @@ namespace Report1
             // The window covers NumOfDays whole days from dtStart, with an exclusive end. For
             // example, a dtStart of the 1st with 7 days covers the 1st through the 7th.
             DateTime dstart = dtStart.AddDays(NumOfDays);
-            string strFilter = " uUserid='" + SqlText(m_CurrentUserID) + "' and uRealDateTime >= #" + this.dtStart.ToString(sDateTimeFormatString) +
-                "# and uRealDateTime < #" + dstart.ToString(sDateTimeFormatString) + "# and cIsUsed = true";
+            string strFilter = " uUserid='" + SqlText(m_CurrentUserID) + "' and uRealDateTime >= #" + this.dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
+                "# and uRealDateTime < #" + dstart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true";
             return strFilter;
         }
 
@@ -679,16 +680,16 @@ namespace Report1
             strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "', 'Readings', " + nCount[0].ToString("0") + "," + nCount[1].ToString("0") + "," + nCount[2].ToString("0") + "," + nCount[3].ToString("0") + "," + nCount[4].ToString("0") + "," + nCount[5].ToString("0") + "," + nCount[6].ToString("0") + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Maximum', " + nMax[0].ToString(strFormat) + "," + nMax[1].ToString(strFormat) + "," + nMax[2].ToString(strFormat) + "," + nMax[3].ToString(strFormat) + "," + nMax[4].ToString(strFormat) + "," + nMax[5].ToString(strFormat) + "," + nMax[6].ToString(strFormat) + ",'"+NumOfDays.ToString()+"Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Maximum', " + nMax[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'"+NumOfDays.ToString()+"Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Minimum', " + nMin[0].ToString(strFormat) + "," + nMin[1].ToString(strFormat) + "," + nMin[2].ToString(strFormat) + "," + nMin[3].ToString(strFormat) + "," + nMin[4].ToString(strFormat) + "," + nMin[5].ToString(strFormat) + "," + nMin[6].ToString(strFormat) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Minimum', " + nMin[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Average', " + nAvg[0].ToString(strFormat) + "," + nAvg[1].ToString(strFormat) + "," + nAvg[2].ToString(strFormat) + "," + nAvg[3].ToString(strFormat) + "," + nAvg[4].ToString(strFormat) + "," + nAvg[5].ToString(strFormat) + "," + nAvg[6].ToString(strFormat) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Average', " + nAvg[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Standard Dev', " + nStdev[0].ToString(strFormat) + "," + nStdev[1].ToString(strFormat) + "," + nStdev[2].ToString(strFormat) + "," + nStdev[3].ToString(strFormat) + "," + nStdev[4].ToString(strFormat) + "," + nStdev[5].ToString(strFormat) + "," + nStdev[6].ToString(strFormat) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Standard Dev', " + nStdev[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
             
@@ -729,8 +730,8 @@ namespace Report1
                 // The query reaches one day past the window, but rows whose dates are not keys are
                 // dropped below.
                 strSQL = "select uRealDate, (avg("+strFieldValue+"))as AvgValue from dtRawData where " +
-                    "uUserid ='" + SqlText(m_CurrentUserID) + "' and (uRealDateTime >=#" + dtStart.ToString(sDateTimeFormatString) + 
-                    "# and uRealDateTime <#" + dtStart.AddDays(NumOfDays+1).ToString(sDateTimeFormatString) + 
+                    "uUserid ='" + SqlText(m_CurrentUserID) + "' and (uRealDateTime >=#" + dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
+                    "# and uRealDateTime <#" + dtStart.AddDays(NumOfDays+1).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
                     "#) and cIsUsed =true and cTrack ='" + t[i] + "' group by uRealDate";
                 System.Data.DataSet ds = dq3.getDataSet("s1", strSQL);
                 if (ds.Tables.Count > 0)
@@ -768,14 +769,14 @@ namespace Report1
                 for (int i = 0; i < NumOfDays; i++)
                 {
                     cmd.CommandText = "insert into dtSumRaw (uUserid, uRealDateTime,TypeDate, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti)" 
-                        + "values('" + SqlText(m_CurrentUserID) + "',#" + dtStart.AddDays(i).ToString(sDateTimeFormatString) + "#, '"
-                       + dtStart.AddDays(i).ToShortDateString() + "'," + ((Double)ht[0][dtStart.AddDays(i)]).ToString(strFormat) + "," 
-                       + ((Double)ht[1][dtStart.AddDays(i)]).ToString(strFormat) + "," 
-                       + ((Double)ht[2][dtStart.AddDays(i)]).ToString(strFormat) + "," 
-                       + ((Double)ht[3][dtStart.AddDays(i)]).ToString(strFormat) + "," 
-                       + ((Double)ht[4][dtStart.AddDays(i)]).ToString(strFormat) + "," 
-                       + ((Double)ht[5][dtStart.AddDays(i)]).ToString(strFormat) + "," 
-                       + ((Double)ht[6][dtStart.AddDays(i)]).ToString(strFormat) + ")";
+                        + "values('" + SqlText(m_CurrentUserID) + "',#" + dtStart.AddDays(i).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#, '"
+                       + dtStart.AddDays(i).ToShortDateString() + "'," + ((Double)ht[0][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
+                       + ((Double)ht[1][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
+                       + ((Double)ht[2][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
+                       + ((Double)ht[3][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
+                       + ((Double)ht[4][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
+                       + ((Double)ht[5][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
+                       + ((Double)ht[6][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + ")";
                     cmd.ExecuteNonQuery();
                 }
                 myConn.Close();
@@ -783,6 +784,8 @@ namespace Report1
             catch (OleDbException myerror)
             {
                 myerror.Message.ToString();
+                // The view stays dirty, so it is made again the next time it is shown.
+                return;
             }
             finally
             {
@@ -826,8 +829,8 @@ namespace Report1
             // The X-axis interval is the number of distinct days divided by 15 using integer
             // division, so fewer than 15 days gives 0.
             nCount = nCount / 15;
-            sSumDailyMin = TarPreMin.ToString("0.00");
-            sSumDailyMax = TarPostMax.ToString("0.00");
+            sSumDailyMin = TarPreMin.ToString("0.00", CultureInfo.InvariantCulture);
+            sSumDailyMax = TarPostMax.ToString("0.00", CultureInfo.InvariantCulture);
             sSumDailyXinterval = nCount.ToString();
             sSumDailyYinterval = strIntervalValue;
             sSumDailyValueField = strFieldValue;
@@ -1003,9 +1006,9 @@ namespace Report1
                 // Hours with no readings are stored as 0.
                 if (strValue == "") strValue = "0";
                 strSQL = "insert into dtHourly(uUserid,TypeTime, TypeValue,TypeMin,TypeMax,TypeUnit)values('"
-                    +SqlText(m_CurrentUserID)+"',#" + dt.ToString(sDateTimeFormatString) + 
+                    +SqlText(m_CurrentUserID)+"',#" + dt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
                     "#," + strValue + "," + 
-                    TarPreMin.ToString("0.00")+"," + TarPostMax.ToString("0.00") +
+                    TarPreMin.ToString("0.00", CultureInfo.InvariantCulture)+"," + TarPostMax.ToString("0.00", CultureInfo.InvariantCulture) +
                     ",'Glucose(" + SqlText(Unit) + ")')";
                 dq1.InsertRecord(strSQL);
             }
@@ -1047,8 +1050,8 @@ namespace Report1
             // The X-axis interval is the number of distinct days divided by 12 using integer
             // division, so fewer than 12 days gives 0.
             nCount = nCount / 12;
-            sDailyMin = TarPreMin.ToString("0.00");
-            sDailyMax = TarPostMax.ToString("0.00");
+            sDailyMin = TarPreMin.ToString("0.00", CultureInfo.InvariantCulture);
+            sDailyMax = TarPostMax.ToString("0.00", CultureInfo.InvariantCulture);
             sDailyXinterval = nCount.ToString();
             sDailyYinterval = strIntervalValue;
             sDailyValueField = strFieldValue;

@@ -5,6 +5,7 @@ using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Timers;
 using System.Windows.Forms;
+using System.Globalization;
 
 using RawDataTableAdapters;
 using Report1.DataClass;
@@ -36,15 +37,15 @@ namespace Report1
 				do
 				{
 					int seqNo = prng.Next(9999);
-					NewId = NewId + seqNo.ToString("0000");
+					NewId = NewId.Substring(0, 8) + seqNo.ToString("0000");
 				} while (IsDuplicateUserID(NewId));
 
 				string sSex = "Male";
 				string active = "No";
 				DateTime date1 = new DateTime(2005, 1, 1);
 				DateTime date2 = new DateTime(2005, 12, 31);
-				DateTime date3 = new DateTime(2005, DateTime.Today.Month, DateTime.Today.Day);
-				string SQL = "insert into dtUserInfo (UserID, UserName, UserSex,UserAge, UserAddress,UserTelephone, " + "DateIntervalFrom, DateIntervalTo, StartDate, NumberofDays, Unit, TargetUnder, TargetPremealMin, " + "TargetPremealMax, TargetPostmealMin,TargetPostmealMax, ClockPrebr, ClockPostbr," + "ClockPrelu,ClockPostlu,ClockPredi,ClockPostdi,ClockBedti,Active,DirtyValue, PortNumber)" + "Values('" + NewId + "', '" + i.ToString() + "', '" + sSex + "'," + "30" + ", '" + "" + "', '" + "" + "'," + "#" + date1.ToString(sDateTimeFormatString) + "#, #" + date2.ToString(sDateTimeFormatString) + "#," + "#" + date3.ToString(sDateTimeFormatString) + "#," + 14 + ", '" + "mg/dL" + "'," + "70" + ", " + "70" + ", " + "120" + ", " + "120" + ", " + "180" + ", " + "5" + ", " + "8" + ", " + "11" + ", " + "14" + ", " + "17" + ", " + "20" + ", " + "21" + ", " + "'" + active + "',127, 0)";
+				DateTime date3 = new DateTime(2005, DateTime.Today.Month, Math.Min(DateTime.Today.Day, DateTime.DaysInMonth(2005, DateTime.Today.Month)));
+				string SQL = "insert into dtUserInfo (UserID, UserName, UserSex,UserAge, UserAddress,UserTelephone, " + "DateIntervalFrom, DateIntervalTo, StartDate, NumberofDays, Unit, TargetUnder, TargetPremealMin, " + "TargetPremealMax, TargetPostmealMin,TargetPostmealMax, ClockPrebr, ClockPostbr," + "ClockPrelu,ClockPostlu,ClockPredi,ClockPostdi,ClockBedti,Active,DirtyValue, PortNumber)" + "Values('" + NewId + "', '" + i.ToString() + "', '" + sSex + "'," + "30" + ", '" + "" + "', '" + "" + "'," + "#" + date1.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#, #" + date2.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#," + "#" + date3.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#," + 14 + ", '" + "mg/dL" + "'," + "70" + ", " + "70" + ", " + "120" + ", " + "120" + ", " + "180" + ", " + "5" + ", " + "8" + ", " + "11" + ", " + "14" + ", " + "17" + ", " + "20" + ", " + "21" + ", " + "'" + active + "',127, 0)";
 				//
 				// to DB to save
 				//
@@ -83,7 +84,7 @@ namespace Report1
 						string NewStrUnique = NewId + adt.ToString(sDateTimeFormatString) + "52" + uValueint.ToString();
 
 						String test = "";
-						string contents = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent)" + "values('" + NewStrUnique + "','" + newGuid.ToString() + "'," + "52" + ",#" + adt.ToString(sDateTimeFormatString2) + "#,#" + adt.ToString(sDateTimeFormatString) + "#,'" + NewId + "'," + j.ToString() + ", true, '" + adt.ToShortDateString() + "', '" + adt.DayOfWeek.ToString() + "', '" + adt.ToShortTimeString() + "','" + GetTrack(adt.Hour) + "', '" + "Glucose" + "', " + uValueint.ToString() + "," + uMmolValue.ToString("0.00") + ", '" + test + "')";
+						string contents = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent)" + "values('" + NewStrUnique + "','" + newGuid.ToString() + "'," + "52" + ",#" + adt.ToString(sDateTimeFormatString2, CultureInfo.InvariantCulture) + "#,#" + adt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + NewId + "'," + j.ToString() + ", true, '" + adt.ToShortDateString() + "', '" + adt.DayOfWeek.ToString() + "', '" + adt.ToShortTimeString() + "','" + GetTrack(adt.Hour) + "', '" + "Glucose" + "', " + uValueint.ToString() + "," + uMmolValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + test + "')";
 						cmd.CommandText = contents;
 						cmd.ExecuteNonQuery();
 					}

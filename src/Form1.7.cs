@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
@@ -356,7 +357,7 @@ namespace Report1
         private void InsertAvgRow(dataQuery dq1, string sTable, string sType, string sWhere, string sName, string sField, string sColor, string sInterval)
         {
             double dAvg;
-            double.TryParse(dq1.getOneRecord("s1", "select avg(" + sField + ") from dtRawData where " + sWhere, sName), out dAvg);
+            double.TryParse(dq1.getOneRecord("s1", "select avg(" + sField + ") from dtRawData where " + sWhere, sName), NumberStyles.Float, CultureInfo.InvariantCulture, out dAvg);
             dq1.InsertRecord("insert into " + sTable + " (uUserid, Type, TypeName, TypeValue, TypeColor, TypeInterval, TypeUnit) values (?, ?, ?, ?, ?, ?, ?)",
                 m_CurrentUserID, sType, sName, dAvg, sColor, int.Parse(sInterval), "Glucose(" + Unit + ")");
         }

@@ -13,6 +13,7 @@ using Report1.Modules;
 using Microsoft.Win32;
 using System.Resources;
 using System.IO.Ports;
+using System.Globalization;
 
 
 
@@ -396,8 +397,8 @@ namespace Report1
             // matches no user.
             string sSQL = "select * from dtRawData where uUserid='"
                 + (this.m_CurrentUserID ?? "").Replace("'", "''")
-                + "' and uRealDateTime >= #" + this.dtFrom.ToString(sDateTimeFormatString) + "#"
-                + " and uRealDateTime < #" + this.dtTo.AddDays(1).ToString(sDateTimeFormatString) + "#";
+                + "' and uRealDateTime >= #" + this.dtFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#"
+                + " and uRealDateTime < #" + this.dtTo.AddDays(1).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#";
 
             // Rows come back in ascending cId order. Sorting by a column header only reorders the
             // view, not dsGrid.

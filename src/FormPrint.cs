@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 
 
 namespace Report1
@@ -254,12 +255,12 @@ namespace Report1
                         // with <, so readings from the whole To day are included. For example, a
                         // range ending on day D keeps everything before midnight that starts D+1.
                         // Only rows with cIsUsed = true are shown, in cID order.
-                        cmd.CommandText = "Select uUserid, uRealDateTime, cDate, cWD, cTime, cTrack, cType, cMmolValue as cValue,cEvent,cOther FROM dtRawData where uUserID =? and uRealDateTime >= #" + this.mainForm.DtFrom_Get().ToString(sDateTimeFormatString) + "# and uRealDateTime < #" + this.mainForm.DtTo_Get().AddDays(1.0).ToString(sDateTimeFormatString) + "# and cIsUsed = true order by cID Asc";
+                        cmd.CommandText = "Select uUserid, uRealDateTime, cDate, cWD, cTime, cTrack, cType, cMmolValue as cValue,cEvent,cOther FROM dtRawData where uUserID =? and uRealDateTime >= #" + this.mainForm.DtFrom_Get().ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and uRealDateTime < #" + this.mainForm.DtTo_Get().AddDays(1.0).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true order by cID Asc";
                     }
                     else
                     {
                         // The same filter as the mmol branch, reading cValue directly.
-                        cmd.CommandText = "Select uUserid, uRealDateTime,cDate, cWD, cTime, cTrack, cType,cValue,cEvent,cOther FROM dtRawData where uUserID =? and uRealDateTime >= #" + this.mainForm.DtFrom_Get().ToString(sDateTimeFormatString) + "# and uRealDateTime < #" + this.mainForm.DtTo_Get().AddDays(1.0).ToString(sDateTimeFormatString) + "# and cIsUsed = true order by cID Asc";
+                        cmd.CommandText = "Select uUserid, uRealDateTime,cDate, cWD, cTime, cTrack, cType,cValue,cEvent,cOther FROM dtRawData where uUserID =? and uRealDateTime >= #" + this.mainForm.DtFrom_Get().ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and uRealDateTime < #" + this.mainForm.DtTo_Get().AddDays(1.0).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true order by cID Asc";
                     }
 
                     dr = cmd.ExecuteReader();

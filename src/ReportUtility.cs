@@ -38,7 +38,7 @@ namespace Report1
                 String value = titleNode.InnerText;
                 // Every match is replaced, e.g. "PC Link Usage" with title "Log" gives "Log
                 // Usage".
-                titleNode.InnerText = Regex.Replace(value, @"(?:PC|W-iot)(?: Link)?", title);
+                titleNode.InnerText = Regex.Replace(value, @"(?:PC|W-iot)(?: Link)?", title.Replace("$", "$$"));
             }
 
             // Output the modified XML

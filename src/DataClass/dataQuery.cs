@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 
 namespace Report1.DataClass
 {
@@ -38,13 +39,14 @@ namespace Report1.DataClass
         }
 
         /// <summary>
-        /// The first column of the first row as text, "" when there is none.
+        /// The first column of the first row as text, numbers in the invariant form that SQL
+        /// takes, "" when there is none.
         /// </summary>
         public string getOneRecord(string name, string sql, params object[] values)
         {
             DataSet ds = getDataSet(name, sql, values);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
-                return ds.Tables[0].Rows[0][0].ToString();
+                return Convert.ToString(ds.Tables[0].Rows[0][0], CultureInfo.InvariantCulture);
             return "";
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -32,6 +33,8 @@ namespace Report1.Tests
 
         public MainWindow()
         {
+            // Finnish writes decimals with a comma and times with a dot, unlike the program's SQL.
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = new CultureInfo("fi-FI");
             File.Delete(Path.Combine(Folder, "report1.mdb"));
             Environment.SetEnvironmentVariable("METERUSB_MEMORY", null);
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());

@@ -26,8 +26,8 @@ namespace Report1.Tests
                 w.WaitIdle();
 
                 Assert.Equal("PostBr", MainWindow.Query("select cTrack from dtRawData").Rows[0][0]);
-                Assert.Equal("3.9 - 6.7 mmol/L", w.Get<Label>("lbPreMeal").Text);
-                Assert.Equal("6.7 - 10 mmol/L", w.Get<Label>("lbPostMeal").Text);
+                Assert.Equal("3,9 - 6,7 mmol/L", w.Get<Label>("lbPreMeal").Text);
+                Assert.Equal("6,7 - 10 mmol/L", w.Get<Label>("lbPostMeal").Text);
                 Assert.Equal(7, w.Form.ClockPostbr);
                 DataGridView grid = w.Get<DataGridView>("dg1");
                 Assert.True(grid.Columns["cMmolValue"].Visible);

@@ -30,7 +30,7 @@ namespace Report1.Tests
 
         private static string Reading(int day, int hour, int minute, int value)
         {
-            return Day0.AddDays(day).AddHours(hour).AddMinutes(minute).ToString("yyyy-MM-dd HH:mm") + " " + value + " 0";
+            return Day0.AddDays(day).AddHours(hour).AddMinutes(minute).ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture) + " " + value + " 0";
         }
 
         private static DataTable Source(MainWindow w, string name)
