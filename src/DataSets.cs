@@ -64,5 +64,5 @@ namespace Report1
 
 namespace RawDataTableAdapters
 {
-    // Named by a using of Form1.5.cs; the program fills its data sets without table adapters.
+    // Named by a using of Form1.TestData.cs; the program fills its data sets without table adapters.
 }
