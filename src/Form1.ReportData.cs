@@ -29,11 +29,6 @@ namespace Report1
 
         #region private method
 
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
         private void AnalyzeRec()
 		{
 			// Works on a local reference to the receive buffer and its count. A frame is
@@ -486,7 +481,7 @@ namespace Report1
         {
             // The upper bound is the day after dtTo and is exclusive, so every reading on dtTo, at
             // any time of day, is included.
-            string strFilter = " uUserid='" + SqlText(m_CurrentUserID) + "' and uRealDateTime >= #" + dtFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
+            string strFilter = " uUserid='" + SqlEscape(m_CurrentUserID) + "' and uRealDateTime >= #" + dtFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
                 "# and uRealDateTime < #" + dtTo.AddDays(1).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true";
             return strFilter;
         }
@@ -497,7 +492,7 @@ namespace Report1
             // The window covers NumOfDays whole days from dtStart, with an exclusive end. For
             // example, a dtStart of the 1st with 7 days covers the 1st through the 7th.
             DateTime dstart = dtStart.AddDays(NumOfDays);
-            string strFilter = " uUserid='" + SqlText(m_CurrentUserID) + "' and uRealDateTime >= #" + this.dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
+            string strFilter = " uUserid='" + SqlEscape(m_CurrentUserID) + "' and uRealDateTime >= #" + this.dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
                 "# and uRealDateTime < #" + dstart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true";
             return strFilter;
         }
@@ -531,7 +526,7 @@ namespace Report1
 
                 dataQuery dq = new dataQuery();
 
-                string strSQL = "select count(uUserid) from "+ strTable + " where uUserid = '"+ SqlText(m_CurrentUserID) + "'";
+                string strSQL = "select count(uUserid) from "+ strTable + " where uUserid = '"+ SqlEscape(m_CurrentUserID) + "'";
                 int nRecCount = 0;
                 string strDBCount = dq.getOneRecord("s1", strSQL);
                 int.TryParse(strDBCount, out nRecCount);
@@ -594,7 +589,7 @@ namespace Report1
             dataQuery dq1 = new dataQuery();
             string strSQL;
 
-            strSQL = "delete * from dtSumAverage where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "delete * from dtSumAverage where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             string strFieldValue;
             string strFormat;
 
@@ -634,7 +629,7 @@ namespace Report1
             dataQuery dq2 = new dataQuery();
             strSQL = "";
 
-            strSQL = "delete * from dtSumStatistics where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "delete * from dtSumStatistics where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
 
             dq2.updateSQL(strSQL);
 
@@ -677,19 +672,19 @@ namespace Report1
 
             // Five rows are written, one each for count, max, min, average and standard deviation,
             // with one column per meal period in the strTrack order.
-            strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "', 'Readings', " + nCount[0].ToString("0") + "," + nCount[1].ToString("0") + "," + nCount[2].ToString("0") + "," + nCount[3].ToString("0") + "," + nCount[4].ToString("0") + "," + nCount[5].ToString("0") + "," + nCount[6].ToString("0") + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlEscape(m_CurrentUserID) + "', 'Readings', " + nCount[0].ToString("0") + "," + nCount[1].ToString("0") + "," + nCount[2].ToString("0") + "," + nCount[3].ToString("0") + "," + nCount[4].ToString("0") + "," + nCount[5].ToString("0") + "," + nCount[6].ToString("0") + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Maximum', " + nMax[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'"+NumOfDays.ToString()+"Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlEscape(m_CurrentUserID) + "','Maximum', " + nMax[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMax[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'"+NumOfDays.ToString()+"Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Minimum', " + nMin[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid, TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlEscape(m_CurrentUserID) + "','Minimum', " + nMin[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nMin[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Average', " + nAvg[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlEscape(m_CurrentUserID) + "','Average', " + nAvg[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nAvg[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
-            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlText(m_CurrentUserID) + "','Standard Dev', " + nStdev[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
+            strSQL = "insert into dtSumStatistics (uUserid,TypeStat, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti, TypeDays)values('" + SqlEscape(m_CurrentUserID) + "','Standard Dev', " + nStdev[0].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[1].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[2].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[3].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[4].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[5].ToString(strFormat, CultureInfo.InvariantCulture) + "," + nStdev[6].ToString(strFormat, CultureInfo.InvariantCulture) + ",'" + NumOfDays.ToString() + "Days Average Summary')";
             dq2.InsertRecord(strSQL);
 
             
@@ -697,7 +692,7 @@ namespace Report1
             dataQuery dq3 = new dataQuery();
             strSQL = "";
 
-            strSQL = "delete * from dtSumRaw where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "delete * from dtSumRaw where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             dq3.updateSQL(strSQL);
            
             if (Unit.ToUpper() == "MMOL/L")
@@ -730,7 +725,7 @@ namespace Report1
                 // The query reaches one day past the window, but rows whose dates are not keys are
                 // dropped below.
                 strSQL = "select uRealDate, (avg("+strFieldValue+"))as AvgValue from dtRawData where " +
-                    "uUserid ='" + SqlText(m_CurrentUserID) + "' and (uRealDateTime >=#" + dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
+                    "uUserid ='" + SqlEscape(m_CurrentUserID) + "' and (uRealDateTime >=#" + dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
                     "# and uRealDateTime <#" + dtStart.AddDays(NumOfDays+1).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
                     "#) and cIsUsed =true and cTrack ='" + t[i] + "' group by uRealDate";
                 System.Data.DataSet ds = dq3.getDataSet("s1", strSQL);
@@ -769,7 +764,7 @@ namespace Report1
                 for (int i = 0; i < NumOfDays; i++)
                 {
                     cmd.CommandText = "insert into dtSumRaw (uUserid, uRealDateTime,TypeDate, TypePrebr, TypePostbr, TypePrelu, TypePostlu, TypePredi, TypePostdi,TypeBedti)" 
-                        + "values('" + SqlText(m_CurrentUserID) + "',#" + dtStart.AddDays(i).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#, '"
+                        + "values('" + SqlEscape(m_CurrentUserID) + "',#" + dtStart.AddDays(i).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#, '"
                        + dtStart.AddDays(i).ToShortDateString() + "'," + ((Double)ht[0][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
                        + ((Double)ht[1][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
                        + ((Double)ht[2][dtStart.AddDays(i)]).ToString(strFormat, CultureInfo.InvariantCulture) + "," 
@@ -843,7 +838,7 @@ namespace Report1
             dataQuery dq1 = new dataQuery();
             string strSQL = "";
 
-            strSQL = "delete * from dtDistribution where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "delete * from dtDistribution where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             dq1.updateSQL(strSQL);
             string strFieldValue;
 
@@ -923,7 +918,7 @@ namespace Report1
             if (strValue == "") strValue = "0";
 
             strSQL = "insert into dtDistribution (uUserid, TypeIndex, TypeName, TypeValue, TypeColor,TypeUnit)" +
-                "values('" + SqlText(m_CurrentUserID) + "'," + index.ToString() + ",'" + nLabelMin.ToString() + "-" + nLabelMax.ToString() + "', " + strValue + ", '" + ColorsOf7Items[index % 7] + "','Glucose(" + SqlText(Unit) + ")')";
+                "values('" + SqlEscape(m_CurrentUserID) + "'," + index.ToString() + ",'" + nLabelMin.ToString() + "-" + nLabelMax.ToString() + "', " + strValue + ", '" + ColorsOf7Items[index % 7] + "','Glucose(" + SqlEscape(Unit) + ")')";
             dq1.InsertRecord(strSQL);
 
         }
@@ -932,7 +927,7 @@ namespace Report1
             dataQuery dq1 = new dataQuery();
             string strSQL = "";
 
-            strSQL = "delete * from dtTestFreq where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "delete * from dtTestFreq where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             dq1.updateSQL(strSQL);
 
             GenTestFreq(dq1, sPrebr , ColorsOf7Items[0]);
@@ -943,7 +938,7 @@ namespace Report1
             GenTestFreq(dq1, sPostdi, ColorsOf7Items[5]);
             GenTestFreq(dq1, sBedTi, ColorsOf7Items[6]);
 
-            strSQL = "select Max(TypeValue) from dtTestFreq where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "select Max(TypeValue) from dtTestFreq where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             string strMax = dq1.getOneRecord("s1", strSQL);
             int nMax = 0;
             Int32.TryParse(strMax, out nMax);
@@ -952,7 +947,7 @@ namespace Report1
             // so a maximum below 10 gives 0.
             int nInterval = (int)nMax / 10;
 
-            strSQL = "update dtTestFreq set TypeInterval =" + nInterval.ToString() + " where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "update dtTestFreq set TypeInterval =" + nInterval.ToString() + " where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             dq1.updateSQL(strSQL);
 
             // viewDirty slot 4 belongs to vmTestFreq (6 - 2).
@@ -975,7 +970,7 @@ namespace Report1
                 strValue = "0";
             }
 
-            strSQL = "insert into dtTestFreq (uUserid,TypeName, TypeValue,TypeColor) values('" + SqlText(m_CurrentUserID) + "','" + sX + "', " + strValue + ",'" + sColor + "')";
+            strSQL = "insert into dtTestFreq (uUserid,TypeName, TypeValue,TypeColor) values('" + SqlEscape(m_CurrentUserID) + "','" + sX + "', " + strValue + ",'" + sColor + "')";
             dq1.InsertRecord(strSQL);
         }
 
@@ -983,7 +978,7 @@ namespace Report1
         {
             dataQuery dq1 = new dataQuery();
             string strSQL = "";
-            strSQL = "delete * from dtHourly where uUserid='" + SqlText(m_CurrentUserID) + "'";
+            strSQL = "delete * from dtHourly where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             dq1.updateSQL(strSQL);
 
             string strFieldValue;
@@ -1006,10 +1001,10 @@ namespace Report1
                 // Hours with no readings are stored as 0.
                 if (strValue == "") strValue = "0";
                 strSQL = "insert into dtHourly(uUserid,TypeTime, TypeValue,TypeMin,TypeMax,TypeUnit)values('"
-                    +SqlText(m_CurrentUserID)+"',#" + dt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
+                    +SqlEscape(m_CurrentUserID)+"',#" + dt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
                     "#," + strValue + "," + 
                     TarPreMin.ToString("0.00", CultureInfo.InvariantCulture)+"," + TarPostMax.ToString("0.00", CultureInfo.InvariantCulture) +
-                    ",'Glucose(" + SqlText(Unit) + ")')";
+                    ",'Glucose(" + SqlEscape(Unit) + ")')";
                 dq1.InsertRecord(strSQL);
             }
             // viewDirty slot 3 belongs to vmHourly (5 - 2).
