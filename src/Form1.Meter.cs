@@ -439,7 +439,7 @@ namespace Report1
                     String sunique = m_CurrentUserID + dt.ToString(sDateTimeFormatString) + m_uchDeviceType.ToString() + m_Infos[i].Value.ToString();
 
                     sql = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent,cOther)" +
-                            "values('" + SqlEscape(sunique) + "','" + guid.ToString() + "'," + m_uchDeviceType.ToString() + ",#" + dt.ToString(sDateTimeFormatString2, CultureInfo.InvariantCulture) + "#,#" + dt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + SqlEscape(m_CurrentUserID) + "'," + (nCID + nCID2).ToString() + ", true, '" + dt.ToShortDateString() + "', '" + dt.DayOfWeek.ToString() + "', '" + dt.ToShortTimeString() + "','" + GetTrack(dt.Hour) + "', 'Glucose', " + m_Infos[i].Value.ToString() + "," + mmoValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + mealType + "','" + SqlEscape(m_Infos[i].Other) + "')";
+                            "values('" + SqlEscape(sunique) + "','" + guid.ToString() + "'," + m_uchDeviceType.ToString() + ",#" + dt.ToString(sDateFormatString, CultureInfo.InvariantCulture) + "#,#" + dt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + SqlEscape(m_CurrentUserID) + "'," + (nCID + nCID2).ToString() + ", true, '" + dt.ToShortDateString() + "', '" + dt.DayOfWeek.ToString() + "', '" + dt.ToShortTimeString() + "','" + GetTrack(dt.Hour) + "', 'Glucose', " + m_Infos[i].Value.ToString() + "," + mmoValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + mealType + "','" + SqlEscape(m_Infos[i].Other) + "')";
 
                     sqls.Add(sql);
                 }
@@ -482,19 +482,19 @@ namespace Report1
 
                     DateTime.TryParse(ds2.Tables[0].Rows[ds2.Tables[0].Rows.Count - 1]["uRealDateTime"].ToString(), out dtmin);
 
-                    bool bIns = false;
+                    bool bIntervalChanged = false;
                     if (dtmin < dtFrom)
                     {
                         dtFrom = dtmin;
-                        bIns = true;
+                        bIntervalChanged = true;
                     }
                     if (dtmax > dtTo)
                     {
                         dtTo = dtmax;
-                        bIns = true;
+                        bIntervalChanged = true;
                     }
 
-                    if (bIns)
+                    if (bIntervalChanged)
                     {
 
                         sql = "update dtUserInfo set DateIntervalFrom = #" + dtFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
@@ -657,14 +657,14 @@ namespace Report1
                 }
                 else
                 {
-                    MyMessageBox7();
+                    ShowPortErrorMessage();
                     return;
                 }
                 return;
             }
             catch (Exception ex)
             {
-                MyMessageBox7();
+                ShowPortErrorMessage();
                 Debug_Print(ex.ToString());
             }
 

@@ -491,9 +491,9 @@ namespace Report1
         {
             // The window covers NumOfDays whole days from dtStart, with an exclusive end. For
             // example, a dtStart of the 1st with 7 days covers the 1st through the 7th.
-            DateTime dstart = dtStart.AddDays(NumOfDays);
+            DateTime dtEnd = dtStart.AddDays(NumOfDays);
             string strFilter = " uUserid='" + SqlEscape(m_CurrentUserID) + "' and uRealDateTime >= #" + this.dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) +
-                "# and uRealDateTime < #" + dstart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true";
+                "# and uRealDateTime < #" + dtEnd.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "# and cIsUsed = true";
             return strFilter;
         }
 
@@ -592,29 +592,30 @@ namespace Report1
             strSQL = "delete * from dtSumAverage where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             string strFieldValue;
             string strFormat;
+            string strInterval;
 
             int nChartType = 1;
             dq1.updateSQL(strSQL);
-            // The unit decides which column is averaged and which format string is passed to
+            // The unit decides which column is averaged and which interval is passed to
             // GenAvgItem for the per-period average rows.
             if (Unit.ToUpper() == "MMOL/L")
             {
                 strFieldValue = "cMmolValue";
-                strFormat = "2";
+                strInterval = "2";
             }
             else
             {
                 strFieldValue = "cValue";
-                strFormat = "30";
+                strInterval = "30";
             }
 
-            GenAvgItem(dq1, nChartType, strFieldValue, sPrebr, ColorsOf7Items[0], strFormat);
-            GenAvgItem(dq1, nChartType, strFieldValue, sPostbr, ColorsOf7Items[1], strFormat);
-            GenAvgItem(dq1, nChartType, strFieldValue, sPrelu, ColorsOf7Items[2], strFormat);
-            GenAvgItem(dq1, nChartType, strFieldValue, sPostlu, ColorsOf7Items[3], strFormat);
-            GenAvgItem(dq1, nChartType, strFieldValue, sPredi, ColorsOf7Items[4], strFormat);
-            GenAvgItem(dq1, nChartType, strFieldValue, sPostdi, ColorsOf7Items[5], strFormat);
-            GenAvgItem(dq1, nChartType, strFieldValue, sBedTi, ColorsOf7Items[6], strFormat);
+            GenAvgItem(dq1, nChartType, strFieldValue, sPrebr, ColorsOf7Items[0], strInterval);
+            GenAvgItem(dq1, nChartType, strFieldValue, sPostbr, ColorsOf7Items[1], strInterval);
+            GenAvgItem(dq1, nChartType, strFieldValue, sPrelu, ColorsOf7Items[2], strInterval);
+            GenAvgItem(dq1, nChartType, strFieldValue, sPostlu, ColorsOf7Items[3], strInterval);
+            GenAvgItem(dq1, nChartType, strFieldValue, sPredi, ColorsOf7Items[4], strInterval);
+            GenAvgItem(dq1, nChartType, strFieldValue, sPostdi, ColorsOf7Items[5], strInterval);
+            GenAvgItem(dq1, nChartType, strFieldValue, sBedTi, ColorsOf7Items[6], strInterval);
 
             //-- summary statistics
 
@@ -688,7 +689,6 @@ namespace Report1
             dq2.InsertRecord(strSQL);
 
             
-            string [] t =  new string[7]{sPrebr,sPostbr,sPrelu,sPostlu,sPredi,sPostdi,sBedTi};
             dataQuery dq3 = new dataQuery();
             strSQL = "";
 
@@ -727,7 +727,7 @@ namespace Report1
                 strSQL = "select uRealDate, (avg("+strFieldValue+"))as AvgValue from dtRawData where " +
                     "uUserid ='" + SqlEscape(m_CurrentUserID) + "' and (uRealDateTime >=#" + dtStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
                     "# and uRealDateTime <#" + dtStart.AddDays(NumOfDays+1).ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + 
-                    "#) and cIsUsed =true and cTrack ='" + t[i] + "' group by uRealDate";
+                    "#) and cIsUsed =true and cTrack ='" + strTrack[i] + "' group by uRealDate";
                 System.Data.DataSet ds = dq3.getDataSet("s1", strSQL);
                 if (ds.Tables.Count > 0)
                 {

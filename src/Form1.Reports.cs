@@ -84,47 +84,47 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.Report1.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
-                profile1.Name = "dsProduct_dtPreBf";
-                profile1.Value = pieReport.Tables["dtPreBf"];
+                ReportDataSource rdsPreBf = new ReportDataSource();
+                rdsPreBf.Name = "dsProduct_dtPreBf";
+                rdsPreBf.Value = pieReport.Tables["dtPreBf"];
 
-                ReportDataSource profile2 = new ReportDataSource();
-                profile2.Name = "dsProduct_dtPostBf";
-                profile2.Value = pieReport.Tables["dtPostBf"];
+                ReportDataSource rdsPostBf = new ReportDataSource();
+                rdsPostBf.Name = "dsProduct_dtPostBf";
+                rdsPostBf.Value = pieReport.Tables["dtPostBf"];
 
-                ReportDataSource profile6 = new ReportDataSource();
-                profile6.Name = "dsProduct_dtPreLunch";
-                profile6.Value = pieReport.Tables["dtPreLunch"];
+                ReportDataSource rdsPreLunch = new ReportDataSource();
+                rdsPreLunch.Name = "dsProduct_dtPreLunch";
+                rdsPreLunch.Value = pieReport.Tables["dtPreLunch"];
 
-                ReportDataSource profile7 = new ReportDataSource();
-                profile7.Name = "dsProduct_dtPostLunch";
-                profile7.Value = pieReport.Tables["dtPostLunch"];
+                ReportDataSource rdsPostLunch = new ReportDataSource();
+                rdsPostLunch.Name = "dsProduct_dtPostLunch";
+                rdsPostLunch.Value = pieReport.Tables["dtPostLunch"];
 
-                ReportDataSource profile8 = new ReportDataSource();
-                profile8.Name = "dsProduct_dtPreDinner";
-                profile8.Value = pieReport.Tables["dtPreDinner"];
+                ReportDataSource rdsPreDinner = new ReportDataSource();
+                rdsPreDinner.Name = "dsProduct_dtPreDinner";
+                rdsPreDinner.Value = pieReport.Tables["dtPreDinner"];
 
-                ReportDataSource profile9 = new ReportDataSource();
-                profile9.Name = "dsProduct_dtPostDinner";
-                profile9.Value = pieReport.Tables["dtPostDinner"];
+                ReportDataSource rdsPostDinner = new ReportDataSource();
+                rdsPostDinner.Name = "dsProduct_dtPostDinner";
+                rdsPostDinner.Value = pieReport.Tables["dtPostDinner"];
 
-                ReportDataSource profile3 = new ReportDataSource();
-                profile3.Name = "dsProduct_dtBedTime";
-                profile3.Value = pieReport.Tables["dtBedTime"];
+                ReportDataSource rdsBedTime = new ReportDataSource();
+                rdsBedTime.Name = "dsProduct_dtBedTime";
+                rdsBedTime.Value = pieReport.Tables["dtBedTime"];
 
-                ReportDataSource profile4 = new ReportDataSource();
-                profile4.Name = "dsProduct_dtTotal";
-                profile4.Value = pieReport.Tables["dtTotal"];
+                ReportDataSource rdsTotal = new ReportDataSource();
+                rdsTotal.Name = "dsProduct_dtTotal";
+                rdsTotal.Value = pieReport.Tables["dtTotal"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
-                reportViewer1.LocalReport.DataSources.Add(profile2);
-                reportViewer1.LocalReport.DataSources.Add(profile6);
-                reportViewer1.LocalReport.DataSources.Add(profile7);
-                reportViewer1.LocalReport.DataSources.Add(profile8);
-                reportViewer1.LocalReport.DataSources.Add(profile9);
+                reportViewer1.LocalReport.DataSources.Add(rdsPreBf);
+                reportViewer1.LocalReport.DataSources.Add(rdsPostBf);
+                reportViewer1.LocalReport.DataSources.Add(rdsPreLunch);
+                reportViewer1.LocalReport.DataSources.Add(rdsPostLunch);
+                reportViewer1.LocalReport.DataSources.Add(rdsPreDinner);
+                reportViewer1.LocalReport.DataSources.Add(rdsPostDinner);
                 
-                reportViewer1.LocalReport.DataSources.Add(profile3);
-                reportViewer1.LocalReport.DataSources.Add(profile4);
+                reportViewer1.LocalReport.DataSources.Add(rdsBedTime);
+                reportViewer1.LocalReport.DataSources.Add(rdsTotal);
 
                 // The report runs in a sandbox AppDomain. Only the data sources added above are
                 // visible to it.
@@ -173,17 +173,17 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.ReportAvg.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
-                profile1.Name = "DataSetAvg_dtAverage";
-                profile1.Value = AvgReport.Tables["dtAverage"];
+                ReportDataSource rdsAverage = new ReportDataSource();
+                rdsAverage.Name = "DataSetAvg_dtAverage";
+                rdsAverage.Value = AvgReport.Tables["dtAverage"];
 
 
-                ReportDataSource profile2 = new ReportDataSource();
-                profile2.Name = "DataSetAvg_dtAverageWeek";
-                profile2.Value = AvgReport.Tables["dtAverageWeek"];
+                ReportDataSource rdsAverageWeek = new ReportDataSource();
+                rdsAverageWeek.Name = "DataSetAvg_dtAverageWeek";
+                rdsAverageWeek.Value = AvgReport.Tables["dtAverageWeek"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
-                reportViewer1.LocalReport.DataSources.Add(profile2);
+                reportViewer1.LocalReport.DataSources.Add(rdsAverage);
+                reportViewer1.LocalReport.DataSources.Add(rdsAverageWeek);
 
                 reportViewer1.LocalReport.ExecuteReportInSandboxAppDomain();
                 reportViewer1.RefreshReport();
@@ -230,11 +230,11 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.ReportDailyLine.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
-                profile1.Name = "dsDailyLine_dtDailyLine";
-                profile1.Value = DailyLineReport.Tables["dtDailyLine"];
+                ReportDataSource rdsDailyLine = new ReportDataSource();
+                rdsDailyLine.Name = "dsDailyLine_dtDailyLine";
+                rdsDailyLine.Value = DailyLineReport.Tables["dtDailyLine"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
+                reportViewer1.LocalReport.DataSources.Add(rdsDailyLine);
 
                 reportViewer1.LocalReport.ExecuteReportInSandboxAppDomain();
                 reportViewer1.RefreshReport();
@@ -278,11 +278,11 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.ReportHourly.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
-                profile1.Name = "dsHourly_dtHourly";
-                profile1.Value = HourlyReport.Tables["dtHourly"];
+                ReportDataSource rdsHourly = new ReportDataSource();
+                rdsHourly.Name = "dsHourly_dtHourly";
+                rdsHourly.Value = HourlyReport.Tables["dtHourly"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
+                reportViewer1.LocalReport.DataSources.Add(rdsHourly);
 
                 reportViewer1.LocalReport.ExecuteReportInSandboxAppDomain();
                 reportViewer1.RefreshReport();
@@ -324,11 +324,11 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.ReportTestFreq.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
-                profile1.Name = "dsTestFreq_dtTestFreq";
-                profile1.Value = FreqReport.Tables["dtTestFreq"];
+                ReportDataSource rdsTestFreq = new ReportDataSource();
+                rdsTestFreq.Name = "dsTestFreq_dtTestFreq";
+                rdsTestFreq.Value = FreqReport.Tables["dtTestFreq"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
+                reportViewer1.LocalReport.DataSources.Add(rdsTestFreq);
 
                 reportViewer1.LocalReport.ExecuteReportInSandboxAppDomain();
                 reportViewer1.RefreshReport();
@@ -372,11 +372,11 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.ReportDistribution.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
-                profile1.Name = "dsDistribution_dtDistribution";
-                profile1.Value = DistributionReport.Tables["dtDistribution"];
+                ReportDataSource rdsDistribution = new ReportDataSource();
+                rdsDistribution.Name = "dsDistribution_dtDistribution";
+                rdsDistribution.Value = DistributionReport.Tables["dtDistribution"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
+                reportViewer1.LocalReport.DataSources.Add(rdsDistribution);
 
                 reportViewer1.LocalReport.ExecuteReportInSandboxAppDomain();
                 reportViewer1.RefreshReport();
@@ -428,18 +428,18 @@ namespace Report1
 
                 reportViewer1.LocalReport.ReportEmbeddedResource = "Report1.ReportSummary.rdlc";
 
-                ReportDataSource profile1 = new ReportDataSource();
+                ReportDataSource rdsAverage = new ReportDataSource();
                 // The names must match the data sets declared in ReportSummary.rdlc. They reuse
                 // the dataset names from the average and daily line reports.
-                profile1.Name = "DataSetAvg_dtAverage";
-                profile1.Value = AvgReport.Tables["dtAverage"];
+                rdsAverage.Name = "DataSetAvg_dtAverage";
+                rdsAverage.Value = AvgReport.Tables["dtAverage"];
 
-                ReportDataSource profile2 = new ReportDataSource();
-                profile2.Name = "dsDailyLine_dtDailyLine";
-                profile2.Value = DailyLineReport.Tables["dtDailyLine"];
+                ReportDataSource rdsDailyLine = new ReportDataSource();
+                rdsDailyLine.Name = "dsDailyLine_dtDailyLine";
+                rdsDailyLine.Value = DailyLineReport.Tables["dtDailyLine"];
 
-                reportViewer1.LocalReport.DataSources.Add(profile1);
-                reportViewer1.LocalReport.DataSources.Add(profile2);
+                reportViewer1.LocalReport.DataSources.Add(rdsAverage);
+                reportViewer1.LocalReport.DataSources.Add(rdsDailyLine);
 
                 reportViewer1.LocalReport.ExecuteReportInSandboxAppDomain();
                 reportViewer1.RefreshReport();
@@ -515,7 +515,7 @@ namespace Report1
             ASCIIEncoding encoding = new ASCIIEncoding();
             byte[] Model = new byte[64];
 
-            int positions = 0;
+            int modelLength = 0;
 
             int YearsSince = QueryMeterYearSINCE();
             // A year of 0 or less from the meter falls back to 2000 for version 1 and 2010 for any
@@ -525,11 +525,11 @@ namespace Report1
 
             // The model text length is the count returned by the meter query. A count of 0 or less
             // yields an empty string, which callers test with IsNullOrEmpty.
-            positions = (int)QueryMeterModelStr(Model);
+            modelLength = (int)QueryMeterModelStr(Model);
 
-            if (positions > 0)
+            if (modelLength > 0)
             {
-                return encoding.GetString(Model, 0, positions);
+                return encoding.GetString(Model, 0, modelLength);
             }
             else
                 return "";
@@ -623,7 +623,7 @@ namespace Report1
 
                         // The model is queried a second time inside GetMeterModelInfo on the next
                         // line, and that call's result is the one stored.
-                        int positions = (int)QueryMeterModelStr(Model);
+                        QueryMeterModelStr(Model);
                         m_sUSBMeterType = GetMeterModelInfo();
                         btnClear.Enabled = false;
                         DeviceLogo.Visible = true;
@@ -785,7 +785,7 @@ namespace Report1
             }
         }
 
-        private void MyMessageBox7()
+        private void ShowPortErrorMessage()
         {
             // The notice is shown only when the meter is not connected over Bluetooth.
             if (!m_bBlueTooth)

@@ -42,10 +42,10 @@ namespace Report1
 
 				string sSex = "Male";
 				string active = "No";
-				DateTime date1 = new DateTime(2005, 1, 1);
-				DateTime date2 = new DateTime(2005, 12, 31);
-				DateTime date3 = new DateTime(2005, DateTime.Today.Month, Math.Min(DateTime.Today.Day, DateTime.DaysInMonth(2005, DateTime.Today.Month)));
-				string SQL = "insert into dtUserInfo (UserID, UserName, UserSex,UserAge, UserAddress,UserTelephone, " + "DateIntervalFrom, DateIntervalTo, StartDate, NumberofDays, Unit, TargetUnder, TargetPremealMin, " + "TargetPremealMax, TargetPostmealMin,TargetPostmealMax, ClockPrebr, ClockPostbr," + "ClockPrelu,ClockPostlu,ClockPredi,ClockPostdi,ClockBedti,Active,DirtyValue, PortNumber)" + "Values('" + NewId + "', '" + i.ToString() + "', '" + sSex + "'," + "30" + ", '" + "" + "', '" + "" + "'," + "#" + date1.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#, #" + date2.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#," + "#" + date3.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#," + 14 + ", '" + "mg/dL" + "'," + "70" + ", " + "70" + ", " + "120" + ", " + "120" + ", " + "180" + ", " + "5" + ", " + "8" + ", " + "11" + ", " + "14" + ", " + "17" + ", " + "20" + ", " + "21" + ", " + "'" + active + "',127, 0)";
+				DateTime dateFrom = new DateTime(2005, 1, 1);
+				DateTime dateTo = new DateTime(2005, 12, 31);
+				DateTime dateStart = new DateTime(2005, DateTime.Today.Month, Math.Min(DateTime.Today.Day, DateTime.DaysInMonth(2005, DateTime.Today.Month)));
+				string SQL = "insert into dtUserInfo (UserID, UserName, UserSex,UserAge, UserAddress,UserTelephone, " + "DateIntervalFrom, DateIntervalTo, StartDate, NumberofDays, Unit, TargetUnder, TargetPremealMin, " + "TargetPremealMax, TargetPostmealMin,TargetPostmealMax, ClockPrebr, ClockPostbr," + "ClockPrelu,ClockPostlu,ClockPredi,ClockPostdi,ClockBedti,Active,DirtyValue, PortNumber)" + "Values('" + NewId + "', '" + i.ToString() + "', '" + sSex + "'," + "30" + ", '" + "" + "', '" + "" + "'," + "#" + dateFrom.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#, #" + dateTo.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#," + "#" + dateStart.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#," + 14 + ", '" + "mg/dL" + "'," + "70" + ", " + "70" + ", " + "120" + ", " + "120" + ", " + "180" + ", " + "5" + ", " + "8" + ", " + "11" + ", " + "14" + ", " + "17" + ", " + "20" + ", " + "21" + ", " + "'" + active + "',127, 0)";
 				//
 				// to DB to save
 				//
@@ -69,7 +69,7 @@ namespace Report1
 					for (int j = 0; j < 500; j++)
 					{
 						// test data
-						DateTime date11 = new DateTime(2005, 1, 1, prng.Next(0, 23), prng.Next(0, 59), prng.Next(0, 59));
+						DateTime readingTime = new DateTime(2005, 1, 1, prng.Next(0, 23), prng.Next(0, 59), prng.Next(0, 59));
 						Guid newGuid = Guid.NewGuid(); // testdata uId
 						// The upper bound is exclusive, so values run from 50 to 199.
 						ushort uValueint = (ushort)prng.Next(50, 200); // [50 ~ 200], [2.7 ~ 11.1]
@@ -77,14 +77,14 @@ namespace Report1
 						double uMmolValue = uValueint / 18d; // mmol = value/18
 						// Integer division gives three readings per day, so 500 readings cover day
 						// offsets 0 to 166.
-						date11 = date11.AddDays(j / 3);
+						readingTime = readingTime.AddDays(j / 3);
 
-						DateTime adt = date11;
+						DateTime adt = readingTime;
 						// The key joins the user ID, timestamp, meter type 52 and value.
 						string NewStrUnique = NewId + adt.ToString(sDateTimeFormatString) + "52" + uValueint.ToString();
 
 						String test = "";
-						string contents = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent)" + "values('" + NewStrUnique + "','" + newGuid.ToString() + "'," + "52" + ",#" + adt.ToString(sDateTimeFormatString2, CultureInfo.InvariantCulture) + "#,#" + adt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + NewId + "'," + j.ToString() + ", true, '" + adt.ToShortDateString() + "', '" + adt.DayOfWeek.ToString() + "', '" + adt.ToShortTimeString() + "','" + GetTrack(adt.Hour) + "', '" + "Glucose" + "', " + uValueint.ToString() + "," + uMmolValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + test + "')";
+						string contents = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent)" + "values('" + NewStrUnique + "','" + newGuid.ToString() + "'," + "52" + ",#" + adt.ToString(sDateFormatString, CultureInfo.InvariantCulture) + "#,#" + adt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + NewId + "'," + j.ToString() + ", true, '" + adt.ToShortDateString() + "', '" + adt.DayOfWeek.ToString() + "', '" + adt.ToShortTimeString() + "','" + GetTrack(adt.Hour) + "', '" + "Glucose" + "', " + uValueint.ToString() + "," + uMmolValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + test + "')";
 						cmd.CommandText = contents;
 						cmd.ExecuteNonQuery();
 					}

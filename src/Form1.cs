@@ -54,7 +54,7 @@ namespace Report1
         /// comes out as month 3, day 5, hour 14.
         /// </summary>
         private const string sDateTimeFormatString = "yyyy-M-d H:m:s";
-        private const string sDateTimeFormatString2 = "yyyy-M-d";
+        private const string sDateFormatString = "yyyy-M-d";
 
         /// <summary>
         /// COM port number, where 0 means none has been chosen yet.
