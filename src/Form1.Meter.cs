@@ -299,7 +299,7 @@ namespace Report1
                         return;
                     }
 
-                    DateTime dt = new DateTime((int)(m_Infos[m_RecordIndex].Year), (int)(m_Infos[m_RecordIndex].Month), (int)(m_Infos[m_RecordIndex].Day), (int)(m_Infos[m_RecordIndex].Hour), (int)(m_Infos[m_RecordIndex].Minute), (int)(m_Infos[m_RecordIndex].Second));
+                    DateTime dt = new DateTime(m_Infos[m_RecordIndex].Year, m_Infos[m_RecordIndex].Month, m_Infos[m_RecordIndex].Day, m_Infos[m_RecordIndex].Hour, m_Infos[m_RecordIndex].Minute, m_Infos[m_RecordIndex].Second);
 
                     if (dt <= dtMaxOfCurUser)
                     {
@@ -370,9 +370,7 @@ namespace Report1
             dtMaxOfCurUser = new DateTime(1900, 1, 1, 1, 1, 1);
 
             dataQuery dq = new dataQuery();
-            String sql = "";
-
-            sql = "select MAX(uRealDateTime) from dtRawData where uUserid = '" + SqlEscape(m_CurrentUserID) + "'";
+            String sql = "select MAX(uRealDateTime) from dtRawData where uUserid = '" + SqlEscape(m_CurrentUserID) + "'";
             DataSet ds = dq.getDataSet("s1", sql);
             if (ds.Tables.Count > 0)
             {
@@ -420,10 +418,10 @@ namespace Report1
                 if (i < nInterruptDlddByDtOld)
                 {
 
-                    DateTime dt = new DateTime((int)(m_Infos[i].Year), (int)(m_Infos[i].Month), (int)(m_Infos[i].Day), (int)(m_Infos[i].Hour), (int)(m_Infos[i].Minute), (int)(m_Infos[i].Second));
+                    DateTime dt = new DateTime(m_Infos[i].Year, m_Infos[i].Month, m_Infos[i].Day, m_Infos[i].Hour, m_Infos[i].Minute, m_Infos[i].Second);
                     Guid guid = Guid.NewGuid();
 
-                    double mmoValue = ((double)m_Infos[i].Value) / ((double)18);
+                    double mmoValue = m_Infos[i].Value / 18d;
                     String mealType = "";
                     if (m_Infos[i].MealType == 1)
                     {
@@ -462,13 +460,12 @@ namespace Report1
                     { 
                         objcon = new System.Data.OleDb.OleDbConnection(dataQuery.source);// conexão com a base de dados
 
-                        System.Data.OleDb.OleDbCommand objComm = new System.Data.OleDb.OleDbCommand("", objcon);
                         objcon.Open();
                         objcon.Close();
                     }
                     catch (System.Data.OleDb.OleDbException ex)
                     {
-                        Debug_Db_Print(ex.Message.ToString());
+                        Debug_Db_Print(ex.Message);
                     }
                     finally
                     {
@@ -1068,8 +1065,7 @@ namespace Report1
                 return;
             }
 
-            String s = string.Format("serialPort1_DataReceived:, count = {0:d}\n", wCount);
-            Debug_Print(s);
+            Debug_Print(string.Format("serialPort1_DataReceived:, count = {0:d}\n", wCount));
 
             int count = 0;
             switch (m_nStatus)

@@ -121,14 +121,12 @@ namespace Report1
                         {
                             nMaxErrorCount = 6;
                             string strMsg = string.Format("Connect with Device OK! Devie_Type=0x{0:x}", m_uchDeviceType);
-                            string strTitle = "Information";
 
-                            FormMsg msg = new FormMsg(strTitle, strMsg);
-                            DialogResult dr1 = msg.ShowDialog();
+                            FormMsg msg = new FormMsg("Information", strMsg);
 
                             // The download is enabled only if the user confirms the dialog with
                             // OK.
-                            if (dr1 == System.Windows.Forms.DialogResult.OK)
+                            if (msg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                             {
                                 m_bReadyForLoad = true;
                             }
@@ -142,8 +140,7 @@ namespace Report1
 					m_nStatus = COMMSTATUS.NEED_05E7H;
 					Debug_Print("Read: Current-> WAIT_05E6H,  Next->NEED_05E7H\n");
 
-					string temp = string.Format("m_maxRecord = {0:d}\n", m_maxRecord);
-					Debug_Print(temp);
+					Debug_Print(string.Format("m_maxRecord = {0:d}\n", m_maxRecord));
 
 				}
 				else if ( m_nStatus == COMMSTATUS.WAIT_05E7H)
@@ -154,8 +151,7 @@ namespace Report1
                     // 299.
                     m_maxRecord += tTempBuf[0] << 8;
 
-					string temp = string.Format("fially m_maxRecord = {0:d}\n", m_maxRecord);
-					Debug_Print(temp);
+					Debug_Print(string.Format("fially m_maxRecord = {0:d}\n", m_maxRecord));
 
 					// The decrement happens before the cap, so a reported count one above
 					// m_RecordThreshold still passes without being capped.
@@ -205,12 +201,10 @@ namespace Report1
                     {
                         nMaxErrorCount = 6;
                         string strMsg = string.Format("Connect with Device OK! Devie_Type=0x{0:x}", m_uchDeviceType);
-                        string strTitle = "Information";
 
-                        FormMsg msg = new FormMsg(strTitle, strMsg);
-                        DialogResult dr1 = msg.ShowDialog();
+                        FormMsg msg = new FormMsg("Information", strMsg);
 
-                        if (dr1 == System.Windows.Forms.DialogResult.OK)
+                        if (msg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             m_bReadyForLoad = true;
                         }
@@ -257,8 +251,7 @@ namespace Report1
                         if (m_uchDeviceType == 149) m_RecordThreshold = 500;
                         else m_RecordThreshold = 300;
                     }
-                    string temp = string.Format("m_uchDeviceType = {0:x}\n", m_uchDeviceType);
-					Debug_Print(temp);
+                    Debug_Print(string.Format("m_uchDeviceType = {0:x}\n", m_uchDeviceType));
 
 		        }
 				else // Then Record
@@ -285,7 +278,7 @@ namespace Report1
 
 					m_Infos[m_RecordIndex].Minute = (UInt16)((tTempBuf[4] & 0xFC ) >> 2);
 					m_Infos[m_RecordIndex].Second = 0;
-					m_Infos[m_RecordIndex].reserved1 = (UInt16)0;
+					m_Infos[m_RecordIndex].reserved1 = 0;
                     // The reading is 10 bits: the fourth byte is the low part and the low 2 bits
                     // of the fifth byte are bits 8 and 9. The upper 6 bits of the fifth byte are
                     // the minute. For example, 0x2C and 0xA5 give minute 41 and value 44 + 256 =
@@ -300,17 +293,6 @@ namespace Report1
                     {
                         return;
                     }
-
-                    string strMsg = "m_Infos[" + m_RecordIndex.ToString() + ":"
-                                    + "\n\t Time: "
-                                    + m_Infos[m_RecordIndex].Year.ToString() + "-"
-                                    + m_Infos[m_RecordIndex].Month.ToString() + "-"
-                                    + m_Infos[m_RecordIndex].Day.ToString() + " "
-                                    + m_Infos[m_RecordIndex].Hour.ToString() + ":"
-                                    + m_Infos[m_RecordIndex].Minute.ToString() + ":"
-                                    + m_Infos[m_RecordIndex].Second.ToString() + " Value = "
-                                    + m_Infos[m_RecordIndex].Value.ToString() + " MealType = "
-                                    + m_Infos[m_RecordIndex].MealType.ToString();
 
 					formload.label3_set(m_RecordIndex);
 					m_RecordIndex++;
@@ -776,9 +758,8 @@ namespace Report1
                 }
                 myConn.Close();
             }
-            catch (OleDbException myerror)
+            catch (OleDbException)
             {
-                myerror.Message.ToString();
                 // The view stays dirty, so it is made again the next time it is shown.
                 return;
             }
@@ -945,7 +926,7 @@ namespace Report1
 
             // The axis interval is one tenth of the largest period count using integer division,
             // so a maximum below 10 gives 0.
-            int nInterval = (int)nMax / 10;
+            int nInterval = nMax / 10;
 
             strSQL = "update dtTestFreq set TypeInterval =" + nInterval.ToString() + " where uUserid='" + SqlEscape(m_CurrentUserID) + "'";
             dq1.updateSQL(strSQL);

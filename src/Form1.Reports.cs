@@ -21,8 +21,7 @@ namespace Report1
             // Reset clears data sources added by whichever report was shown before. Without it,
             // the DataSources.Add calls below would add to the previous set.
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet pieReport = new dsProduct();
@@ -147,8 +146,7 @@ namespace Report1
         private void LoadAvg()
         {
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet AvgReport = new DataSetAvg();
@@ -203,8 +201,7 @@ namespace Report1
         private void LoadDailyLine()
         {
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet DailyLineReport = new dsDailyLine();
@@ -253,8 +250,7 @@ namespace Report1
         private void LoadHourly()
         {
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet HourlyReport = new dsHourly();
@@ -301,8 +297,7 @@ namespace Report1
         private void LoadTestFreq()
         {
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet FreqReport = new dsTestFreq();
@@ -347,8 +342,7 @@ namespace Report1
         private void LoadDistribution()
         {
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet DistributionReport = new dsDistribution();
@@ -395,8 +389,7 @@ namespace Report1
         private void LoadSummary()
         {
             reportViewer1.Reset();
-            string constr = dataQuery.source;
-            OleDbConnection oleDbConnection = new OleDbConnection(constr);
+            OleDbConnection oleDbConnection = new OleDbConnection(dataQuery.source);
             OleDbCommand oleDbCommand = new OleDbCommand();
             OleDbDataReader oleDbDataReader;
             DataSet AvgReport = new DataSetAvg();
@@ -465,20 +458,19 @@ namespace Report1
             // matches, the generic Main resource image is used.
             if (m_MeterVersion == 1) //protocol version 100
             {
-                byte byType = (byte)m_uchDeviceType;
                 // Is this meter type supported
                 if (TableProducts.Contains((int)m_uchDeviceType))
                 {
-                    ProductInfo meterinfo = new ProductInfo((ProductInfo)TableProducts[(int)byType]);
-                    return (Image)imageDevices.Images[meterinfo.ProductPhotoIndex];
+                    ProductInfo meterinfo = (ProductInfo)TableProducts[(int)m_uchDeviceType];
+                    return imageDevices.Images[meterinfo.ProductPhotoIndex];
                 }
             }
             else
             {
                 if (TableProductV2.Contains(m_sUSBMeterType))
                 {
-                    ProductInfo meterinfo = new ProductInfo((ProductInfo)TableProductV2[m_sUSBMeterType]);
-                    return (Image)imageDeviceV2.Images[meterinfo.ProductPhotoIndex];
+                    ProductInfo meterinfo = (ProductInfo)TableProductV2[m_sUSBMeterType];
+                    return imageDeviceV2.Images[meterinfo.ProductPhotoIndex];
                 }
             }
             return Report1.Properties.Resources.Main;

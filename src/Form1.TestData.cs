@@ -79,12 +79,10 @@ namespace Report1
 						// offsets 0 to 166.
 						readingTime = readingTime.AddDays(j / 3);
 
-						DateTime adt = readingTime;
 						// The key joins the user ID, timestamp, meter type 52 and value.
-						string NewStrUnique = NewId + adt.ToString(sDateTimeFormatString) + "52" + uValueint.ToString();
+						string NewStrUnique = NewId + readingTime.ToString(sDateTimeFormatString) + "52" + uValueint.ToString();
 
-						String test = "";
-						string contents = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent)" + "values('" + NewStrUnique + "','" + newGuid.ToString() + "'," + "52" + ",#" + adt.ToString(sDateFormatString, CultureInfo.InvariantCulture) + "#,#" + adt.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + NewId + "'," + j.ToString() + ", true, '" + adt.ToShortDateString() + "', '" + adt.DayOfWeek.ToString() + "', '" + adt.ToShortTimeString() + "','" + GetTrack(adt.Hour) + "', '" + "Glucose" + "', " + uValueint.ToString() + "," + uMmolValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '" + test + "')";
+						string contents = "insert into dtRawData (uUnique, uId , uMeterType, uRealDate, uRealDateTime, uUserid, cID, cIsUsed, cDate, cWD, cTime,cTrack, cType, cValue, cMmolValue, cEvent)" + "values('" + NewStrUnique + "','" + newGuid.ToString() + "'," + "52" + ",#" + readingTime.ToString(sDateFormatString, CultureInfo.InvariantCulture) + "#,#" + readingTime.ToString(sDateTimeFormatString, CultureInfo.InvariantCulture) + "#,'" + NewId + "'," + j.ToString() + ", true, '" + readingTime.ToShortDateString() + "', '" + readingTime.DayOfWeek.ToString() + "', '" + readingTime.ToShortTimeString() + "','" + GetTrack(readingTime.Hour) + "', '" + "Glucose" + "', " + uValueint.ToString() + "," + uMmolValue.ToString("0.00", CultureInfo.InvariantCulture) + ", '')";
 						cmd.CommandText = contents;
 						cmd.ExecuteNonQuery();
 					}
@@ -92,7 +90,7 @@ namespace Report1
 				}
 				catch (OleDbException ex)
 				{
-					Debug_Db_Print(ex.Message.ToString());
+					Debug_Db_Print(ex.Message);
 				}
 				finally
 				{

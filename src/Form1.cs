@@ -381,8 +381,7 @@ namespace Report1
 
             // The argument reaches backgroundWorker1 as e.Argument. The worker runs after
             // Form1_Load returns, not inline.
-            int Value = 2;
-            backgroundWorker1.RunWorkerAsync(Value);
+            backgroundWorker1.RunWorkerAsync((int)ViewMode.vmPie);
 
             reportViewer1.RefreshReport();
         }

@@ -83,8 +83,7 @@ namespace Report1
 
                 // The Reset just above clears any earlier definition and data sources, so the Adds
                 // below start from an empty list.
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 // The typed DataSets must define every table name indexed below; otherwise
@@ -229,8 +228,7 @@ namespace Report1
 						''''''''''''''''''*/
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new dsUserInfo();
@@ -310,8 +308,7 @@ namespace Report1
 
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new DataSetAvg();
@@ -382,8 +379,7 @@ namespace Report1
 
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new dsDailyLine();
@@ -456,8 +452,7 @@ namespace Report1
 
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new dsHourly();
@@ -519,8 +514,7 @@ namespace Report1
 
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new dsTestFreq();
@@ -581,8 +575,7 @@ namespace Report1
 
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new dsDistribution();
@@ -644,8 +637,7 @@ namespace Report1
 
                 this.PrintView1.Reset();
 
-                string cs = DataClass.dataQuery.source;
-                OleDbConnection conn = new OleDbConnection(cs);
+                OleDbConnection conn = new OleDbConnection(DataClass.dataQuery.source);
                 OleDbCommand cmd = new OleDbCommand();
                 OleDbDataReader dr;
                 DataSet ds = new DataSetAvg();

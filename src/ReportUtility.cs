@@ -35,15 +35,13 @@ namespace Report1
             // A layout without that text box comes back unchanged.
             if (titleNode != null)
             {
-                String value = titleNode.InnerText;
                 // Every match is replaced, e.g. "PC Link Usage" with title "Log" gives "Log
                 // Usage".
-                titleNode.InnerText = Regex.Replace(value, @"(?:PC|W-iot)(?: Link)?", title.Replace("$", "$$"));
+                titleNode.InnerText = Regex.Replace(titleNode.InnerText, @"(?:PC|W-iot)(?: Link)?", title.Replace("$", "$$"));
             }
 
             // Output the modified XML
-            TextReader txtReader = new StringReader(xmlDoc.OuterXml);
-            return txtReader;
+            return new StringReader(xmlDoc.OuterXml);
         }
     }
 }

@@ -13,9 +13,5 @@ namespace USBUtils
             ProductName = name;
             ProductPhotoIndex = photoIndex;
         }
-
-        public ProductInfo(ProductInfo other) : this(other.ProductName, other.ProductPhotoIndex)
-        {
-        }
     }
 }
